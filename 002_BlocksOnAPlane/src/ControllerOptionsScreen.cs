@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.GamerServices;
 
-using blocksonaplane.damni;
 
 namespace Blocks_On_A_Plane {
 	/// <summary>

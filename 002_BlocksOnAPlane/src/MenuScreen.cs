@@ -165,7 +165,7 @@ namespace Blocks_On_A_Plane
 
             // An active screen slides its entries by 0.71 of half the screen height at most.
             // Otherwise the slide is twice that, 1.42, so a leaving or hidden menu moves further.
-            if (this.ScreenState == GameScreenState.Active)
+            if (this.ScreenState == ScreenState.Active)
                 position.Y += transitionOffset * this.ScreenManager.HalfScreenHeight * 0.71f;
             else
                 position.Y += transitionOffset * this.ScreenManager.HalfScreenHeight * (1.42f);
