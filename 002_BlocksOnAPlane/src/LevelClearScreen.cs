@@ -768,10 +768,10 @@ namespace Blocks_On_A_Plane
                 // is handled on a clear that lands in the lower range.
                 if (countMedalsEarned >= 20 * 6) // each earned a bronze
                 {
-                    // An unlockable is granted only when its entry reads Checked, and granting it
+                    // An unlockable is granted only while its entry reads Locked, and granting it
                     // changes the entry to Empty. The popup therefore appears only once for each
                     // unlockable.
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Sunrise Sunset", "New Sunrise Sunset Background", ScreenManager.TextureManager.CheckBoxChecked));
@@ -779,7 +779,7 @@ namespace Blocks_On_A_Plane
                 }
                 else if (countMedalsEarned >= 10 * 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Night Time", "New Night Sky Background", ScreenManager.TextureManager.CheckBoxChecked));
@@ -804,7 +804,7 @@ namespace Blocks_On_A_Plane
                 
                 if (countMedalsEarned >= 20 * 6) // each earned a bronze
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Mad Ninja", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
@@ -812,7 +812,7 @@ namespace Blocks_On_A_Plane
                 }
                 else if (countMedalsEarned >= 10 * 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Wise Owl", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
@@ -838,7 +838,7 @@ namespace Blocks_On_A_Plane
                 
                 if (countMedalsEarned >= 20 * 6) // each earned a bronze
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Delightful Dragon", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
@@ -846,7 +846,7 @@ namespace Blocks_On_A_Plane
                 }
                 else if (countMedalsEarned >= 10 * 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Podington Bear", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
@@ -873,7 +873,7 @@ namespace Blocks_On_A_Plane
                 // and 6 means the equivalent of one per puzzle.
                 if (countMedalsEarned >= 6 * 2) // each earned a bronze
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Unusual Flying Objects", "Only Unusual Flying Objects in the Sky", ScreenManager.TextureManager.CheckBoxChecked));
@@ -881,7 +881,7 @@ namespace Blocks_On_A_Plane
                 }
                 else if (countMedalsEarned >= 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] == CheckBox.Checked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] == CheckBox.Locked)
                     {
                         ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Excessive Screen Shakes", "New Screen Shaking Awesomeness", ScreenManager.TextureManager.CheckBoxChecked));

@@ -20,9 +20,9 @@ namespace Blocks_On_A_Plane
         /// <summary>
         /// For each puzzle (level * 6 + sub-level), the fewest moves that solve it: strafes,
         /// rotations and shots from the avatar's start below the middle column. Every level
-        /// repeats the six puzzle designs of level 1: A 6, B 7, C 5, D 11, E 4, F 5.
+        /// repeats the six puzzle designs of level 1: A 6, B 7, C 5, D 11, E 2, F 5.
         /// </summary>
-        public static readonly int[] TotalMoves = Repeat(new[] { 6, 7, 5, 11, 4, 5 }, 31);
+        public static readonly int[] TotalMoves = Repeat(new[] { 6, 7, 5, 11, 2, 5 }, 31);
 
         static int[] Repeat(int[] moves, int levels)
         {
