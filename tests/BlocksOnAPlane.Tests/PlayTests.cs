@@ -169,5 +169,24 @@ namespace BlocksOnAPlane.Tests
             Assert.Null(game.Screen<GameplayScreen>());
             Assert.NotNull(game.Screen<PuzzleMenuScreen>());
         }
+
+        [Fact]
+        public void ThePuzzleInfoAndControlsPopupsPausePlay()
+        {
+            Play(0, 'A');
+
+            game.Press(Keys.Tab);
+            Assert.NotNull(game.Screen<PuzzleInfoPopupScreen>());
+            Assert.True(game.ScreenManager.IsGameplayPaused);
+            game.Press(Keys.Escape);
+            Assert.Null(game.Screen<PuzzleInfoPopupScreen>());
+            Assert.False(game.ScreenManager.IsGameplayPaused);
+
+            game.Press(Keys.F1);
+            Assert.NotNull(game.Screen<ControllerScreenPopup>());
+            Assert.True(game.ScreenManager.IsGameplayPaused);
+            game.Press(Keys.Escape);
+            Assert.False(game.ScreenManager.IsGameplayPaused);
+        }
     }
 }
