@@ -75,7 +75,7 @@ namespace BlocksOnAPlane.Tests
             game.Press(Keys.Right);
             game.Press(Keys.Enter, 0);
             Assert.Null(game.Screen<LevelClearScreen>());
-            Assert.Equal(PuzzleManagerState.RestartPuzzle, Part<PuzzleManager>(game.Screen<GameplayScreen>()).puzzleManagerState);
+            Assert.Equal(PuzzleManagerState.RestartPuzzle, PlayTests.Part<PuzzleManager>(game.Screen<GameplayScreen>()).puzzleManagerState);
 
             Clear(0, 'A', 6, 1.5);
             game.Frames(90);
@@ -84,14 +84,6 @@ namespace BlocksOnAPlane.Tests
             game.Press(Keys.Enter);
             Assert.Null(game.Screen<GameplayScreen>());
             Assert.NotNull(game.Screen<PuzzleMenuScreen>());
-        }
-
-        static T Part<T>(GameplayScreen play)
-        {
-            foreach (var field in typeof(GameplayScreen).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
-                if (field.FieldType == typeof(T))
-                    return (T)field.GetValue(play);
-            throw new InvalidOperationException();
         }
 
         [Theory]

@@ -27,7 +27,7 @@ namespace BlocksOnAPlane.Tests
             return play;
         }
 
-        static T Part<T>(GameplayScreen play)
+        internal static T Part<T>(GameplayScreen play)
         {
             return (T)typeof(GameplayScreen).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
                 .Single(f => f.FieldType == typeof(T)).GetValue(play);
