@@ -14,9 +14,9 @@ namespace Blocks_On_A_Plane
     {
         #region Settings
         /// <summary>
-        /// The height the avatar flies at, below every board.
+        /// The height the avatar flies at, below every board; the target's line reaches down to it.
         /// </summary>
-        const float avatarY = 2;
+        const float avatarY = 0;
         const float wingOffset = 0.75f;
         #endregion
 
@@ -213,8 +213,9 @@ namespace Blocks_On_A_Plane
 
         #region Update and Draw
         /// <summary>
-        /// Play runs only while the screen has the focus and the game is not paused; popups over
-        /// it do not make it transition off.
+        /// Play runs only while the screen has the focus and the game is not paused. Passing false
+        /// for coveredByOtherScreen keeps play drawn under the full screens laid over it, such as
+        /// the pause options and the tier statistics.
         /// </summary>
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
@@ -270,8 +271,14 @@ namespace Blocks_On_A_Plane
             puzzleManager.Draw(gameTime, ref effect, transitionOffset);
             blockManager.Draw(gameTime, ref effect);
 
+            // While the screen transitions, the target comes and goes with the avatar.
             if (puzzleManager.puzzleManagerState == PuzzleManagerState.Active)
-                target.Draw(gameTime, ref effect);
+            {
+                if (ScreenState == ScreenState.Active)
+                    target.Draw(gameTime, ref effect);
+                else
+                    target.Draw(gameTime, ref effect, transitionOffset);
+            }
 
             DrawAvatar(ref effect, transitionOffset);
 

@@ -74,6 +74,20 @@ namespace BlocksOnAPlane.Tests
         }
 
         [Fact]
+        public void TheTargetLineJoinsTheAvatarToTheTarget()
+        {
+            GameplayScreen play = Play(0, 'A');
+            Target target = Part<Target>(play);
+            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+            Matrix line = (Matrix)typeof(Target).GetField("worldLineScale", hidden).GetValue(target) *
+                (Matrix)typeof(Target).GetField("worldLineTranslation", hidden).GetValue(target);
+            Vector3 avatar = (Vector3)typeof(GameplayScreen).GetProperty("AvatarPosition", hidden).GetValue(play);
+
+            Assert.InRange(Vector3.Transform(new Vector3(0, -0.5f, 0), line).Y, avatar.Y, avatar.Y + 0.5f);
+            Assert.InRange(Vector3.Transform(new Vector3(0, 0.5f, 0), line).Y, target.Position.Y - 0.5f, target.Position.Y);
+        }
+
+        [Fact]
         public void ControllerTypesAssignTheButtonsDifferently()
         {
             GameplayScreen play = Play(0, 'A');
