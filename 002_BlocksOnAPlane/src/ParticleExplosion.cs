@@ -8,17 +8,11 @@ namespace Blocks_On_A_Plane
     /// <summary>
     /// A burst of coloured particles from a point. Every round of its life it sends out more
     /// particles in random directions, with colours read from its colours texture, until it has
-    /// sent its maximum; it is dead once its life is over and its particles are gone.
+    /// sent its maximum; each particle fades over the explosion's whole life, and the explosion is
+    /// dead once its life is over and its particles are gone.
     /// </summary>
     public class ParticleExplosion
     {
-        #region Settings
-        /// <summary>
-        /// How long one particle lasts, in milliseconds.
-        /// </summary>
-        const float particleLife = 600;
-        #endregion
-
         class Particle
         {
             public Vector3 Position;
@@ -32,6 +26,10 @@ namespace Blocks_On_A_Plane
 
         private GraphicsDevice graphicsDevice;
         private Vector3 position;
+        /// <summary>
+        /// How long the explosion and each of its particles last, in milliseconds.
+        /// </summary>
+        private float particleLife;
         private int lifeLeft;
         private int roundTime;
         private int timeSinceLastRound;
@@ -51,6 +49,7 @@ namespace Blocks_On_A_Plane
             this.graphicsDevice = graphicsDevice;
             this.position = position;
             this.lifeLeft = lifeLeft;
+            particleLife = lifeLeft;
             this.roundTime = roundTime;
             this.particlesPerRound = particlesPerRound;
             this.maxParticles = maxParticles;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using Blocks_On_A_Plane;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -136,13 +138,18 @@ namespace BlocksOnAPlane.Tests
                 Assert.Equal(BlockState.Perma, board[4, column]);
         }
 
+        ParticleExplosion Explosion(int life, int roundTime, int particlesPerRound, int maxParticles)
+        {
+            ScreenManager screenManager = game.ScreenManager;
+            return new ParticleExplosion(screenManager.GraphicsDevice, Vector3.Zero, life, roundTime,
+                particlesPerRound, maxParticles, screenManager.TextureManager.ParticleColorsTexture,
+                new ParticleSettings(), screenManager.BasicEffect);
+        }
+
         [Fact]
         public void AParticleExplosionDiesAfterItsLifeAndItsParticles()
         {
-            ScreenManager screenManager = game.ScreenManager;
-            ParticleExplosion explosion = new ParticleExplosion(screenManager.GraphicsDevice, Vector3.Zero,
-                200, 50, 10, 30, screenManager.TextureManager.ParticleColorsTexture, new ParticleSettings(),
-                screenManager.BasicEffect);
+            ParticleExplosion explosion = Explosion(200, 50, 10, 30);
 
             explosion.Update(Board.Frame);
             Assert.False(explosion.IsDead());
@@ -154,6 +161,19 @@ namespace BlocksOnAPlane.Tests
             for (int i = 0; i < 60; i++)
                 explosion.Update(Board.Frame);
             Assert.True(explosion.IsDead());
+        }
+
+        [Fact]
+        public void ParticlesShowForTheLifeTheExplosionIsGiven()
+        {
+            // as the level clear's fireworks: all the particles at once
+            ParticleExplosion explosion = Explosion(2000, 0, 300, 300);
+
+            for (int i = 0; i < 90; i++)
+                explosion.Update(Board.Frame);
+            IList particles = (IList)typeof(ParticleExplosion)
+                .GetField("particles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(explosion);
+            Assert.Equal(300, particles.Count);
         }
 
         [Fact]
