@@ -15,7 +15,7 @@ namespace BlocksOnAPlane.Tests
     /// </summary>
     public class GameFixture : IDisposable
     {
-        public readonly Blocks_On_A_Plane.BlocksOnAPlane Game;
+        public readonly SteppedGame Game;
         public readonly string SaveFolder;
 
         public GameFixture()
@@ -23,7 +23,7 @@ namespace BlocksOnAPlane.Tests
             SaveFolder = Path.Combine(Path.GetTempPath(), "BlocksOnAPlaneTests" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
 
-            Game = new Blocks_On_A_Plane.BlocksOnAPlane();
+            Game = new SteppedGame();
             Game.RunOneFrame();
         }
 
@@ -45,7 +45,7 @@ namespace BlocksOnAPlane.Tests
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
-                Game.RunOneFrame();
+                Game.Step();
         }
 
         /// <summary>
@@ -83,6 +83,26 @@ namespace BlocksOnAPlane.Tests
             Game.Dispose();
             if (Directory.Exists(SaveFolder))
                 Directory.Delete(SaveFolder, true);
+        }
+    }
+
+    /// <summary>
+    /// The game with frames of a fixed 1/60 s of game time, however fast the machine draws them.
+    /// </summary>
+    public class SteppedGame : Blocks_On_A_Plane.BlocksOnAPlane
+    {
+        readonly GameTime gameTime = new GameTime(TimeSpan.Zero, Board.Frame.ElapsedGameTime);
+
+        public void Step()
+        {
+            gameTime.TotalGameTime += gameTime.ElapsedGameTime;
+            FrameworkDispatcher.Update();
+            Update(gameTime);
+            if (BeginDraw())
+            {
+                Draw(gameTime);
+                EndDraw();
+            }
         }
     }
 
