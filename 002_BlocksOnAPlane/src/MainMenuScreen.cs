@@ -10,6 +10,7 @@ namespace Blocks_On_A_Plane
         /// </summary>
         public MainMenuScreen() : base("Main Menu")
         {
+            // Create the menu entries
             MenuEntry puzzlesMenuEntry = new MenuEntry("Puzzles");
             MenuEntry optionsMenuEntry = new MenuEntry("Options");
             MenuEntry controllerMenuEntry = new MenuEntry("Controller");
@@ -17,13 +18,15 @@ namespace Blocks_On_A_Plane
             MenuEntry statisticsMenuEntry = new MenuEntry("Statistics");
             MenuEntry exitMenuEntry = new MenuEntry("Exit");
 
-            puzzlesMenuEntry.Selected += (sender, e) => Open(new DifficultyMenuScreen(), e);
-            optionsMenuEntry.Selected += (sender, e) => Open(new OptionsScreen(), e);
-            controllerMenuEntry.Selected += (sender, e) => Open(new ControllerOptionsScreen(), e);
-            unblockedMenuEntry.Selected += (sender, e) => Open(new UnBlockedScreen(), e);
-            statisticsMenuEntry.Selected += (sender, e) => Open(new DifficultyStatisticsMenuScreen(), e);
+            // Hook up the menu entry event handlers
+            puzzlesMenuEntry.Selected += PuzzlesMenuEntrySelected;
+            optionsMenuEntry.Selected += OptionsMenuEntrySelected;
+            controllerMenuEntry.Selected += ControllerMenuEntrySelected;
+            unblockedMenuEntry.Selected += UnblockedMenuEntrySelected;
+            statisticsMenuEntry.Selected += StatisticsMenuEntrySelected;
             exitMenuEntry.Selected += ExitMenuEntrySelected;
 
+            // Add entries to the menu.
             MenuEntries.Add(puzzlesMenuEntry);
             MenuEntries.Add(optionsMenuEntry);
             MenuEntries.Add(controllerMenuEntry);
@@ -33,12 +36,54 @@ namespace Blocks_On_A_Plane
         }
 
         #region Handle Input
-        void Open(GameScreen screen, PlayerIndexEventArgs e)
+        /// <summary>
+        /// Event handler for when the Puzzles menu entry is selected.
+        /// </summary>
+        void PuzzlesMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             ScreenManager.SoundManager.PlayAdvanceScreen();
-            ScreenManager.AddScreen(screen, e.PlayerIndex);
+            ScreenManager.AddScreen(new DifficultyMenuScreen(), e.PlayerIndex);
         }
 
+        /// <summary>
+        /// Event handler for when the Options menu entry is selected.
+        /// </summary>
+        void OptionsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        {
+            ScreenManager.SoundManager.PlayAdvanceScreen();
+            ScreenManager.AddScreen(new OptionsScreen(), e.PlayerIndex);
+        }
+
+        /// <summary>
+        /// Event handler for when the Controller menu entry is selected.
+        /// </summary>
+        void ControllerMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        {
+            ScreenManager.SoundManager.PlayAdvanceScreen();
+            ScreenManager.AddScreen(new ControllerOptionsScreen(), e.PlayerIndex);
+        }
+
+        /// <summary>
+        /// Event handler for when the Unblocked menu entry is selected.
+        /// </summary>
+        void UnblockedMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        {
+            ScreenManager.SoundManager.PlayAdvanceScreen();
+            ScreenManager.AddScreen(new UnBlockedScreen(), e.PlayerIndex);
+        }
+
+        /// <summary>
+        /// Event handler for when the Statistics menu entry is selected.
+        /// </summary>
+        void StatisticsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        {
+            ScreenManager.SoundManager.PlayAdvanceScreen();
+            ScreenManager.AddScreen(new DifficultyStatisticsMenuScreen(), e.PlayerIndex);
+        }
+
+        /// <summary>
+        /// Event handler for when the Exit menu entry is selected.
+        /// </summary>
         void ExitMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             ScreenManager.Game.Exit();
