@@ -57,11 +57,10 @@ namespace Blocks_On_A_Plane
             Vector3 targetPosition = target.Position;
             int targetColumn = -1;
 
-            // A target outside the puzzle columns leaves all shots in flight. The width check uses
-            // TotalRows, so it matches the column check in CheckPuzzleCollision only for square
-            // puzzles.
+            // A target outside the puzzle columns leaves all shots in flight, as the column check
+            // in CheckPuzzleCollision does.
             if (targetPosition.X >= currentPuzzle.GetPosition().X &&
-                targetPosition.X < currentPuzzle.GetPosition().X + currentPuzzle.TotalRows)
+                targetPosition.X < currentPuzzle.GetPosition().X + currentPuzzle.TotalColumns)
             {
                 // Floor maps the centred X into a column index; with 5 columns, X = -2.3 floors to
                 // -3, plus 2 gives column -1.

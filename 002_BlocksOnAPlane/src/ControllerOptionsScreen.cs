@@ -297,6 +297,7 @@ namespace Blocks_On_A_Plane {
 			spriteBatch.Draw(ScreenManager.blankTexture, controllerRectangle, backgroundColor);
 			spriteBatch.Draw(controllerA, controllerRectangle, Color.White);
 			spriteBatch.Draw(ScreenManager.blankTexture, nextControllerRectangle, backgroundColor);
+			spriteBatch.Draw(controllerA, nextControllerRectangle, Color.White);
 
 			//Draw arrow buttons.
 			if (controllerType == ControllerType.TypeB) {

@@ -70,9 +70,9 @@ namespace Blocks_On_A_Plane
             if ((milliseconds % 10) > 5)
             {
                 milliseconds += 10;
-                // Only 991 to 999 can reach here after the +10, giving 1001 to 1009. These carry
+                // Only 996 to 999 can reach here after the +10, giving 1006 to 1009. These carry
                 // into seconds, so 996 becomes 1006, then 6, and finally 0 after truncation.
-                if (milliseconds > 990)
+                if (milliseconds >= 1000)
                 {
                     seconds += 1;
                     milliseconds -= 1000;

@@ -49,7 +49,7 @@ namespace Blocks_On_A_Plane
             // apply aging to the popup
             float ageFactor = 1.0f - lifeSpan;
             // apply aging to the text color and size
-            textColor  *= ageFactor;
+            textColor   = Color.White * ageFactor;
             // Scale grows from 0.8 at birth to 2.3 when lifeSpan reaches 1.
             textScale   = 0.8f + (1.5f * lifeSpan);
         }

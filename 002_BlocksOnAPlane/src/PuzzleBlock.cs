@@ -357,8 +357,12 @@ namespace Blocks_On_A_Plane
                 default:
                     break;
                 case BlockState.Full:
-                case BlockState.Error:
                     currentBlockState = BlockState.Line;
+                    break;
+
+                // An error tile came from an empty cell, so it goes back to Empty.
+                case BlockState.Error:
+                    currentBlockState = BlockState.Empty;
                     break;
 
                 case BlockState.Crumble:

@@ -259,7 +259,7 @@ namespace Blocks_On_A_Plane
                 {
                     milliseconds += 10;
 
-                    if (milliseconds > 990)
+                    if (milliseconds >= 1000)
                     {
                         seconds++;
                         milliseconds -= 1000;

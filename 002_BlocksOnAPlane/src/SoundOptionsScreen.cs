@@ -246,7 +246,6 @@ namespace Blocks_On_A_Plane
             SFXVolumeRectOrigin.Y += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
             SFXVolumeButtonPos.Y  += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
             SFXVolumeSliderOrigin.Y   += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
-            SFXVolumeButtonPos.Y  += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
 
             // The handle's stored position is overwritten with the transitioned one on every draw,
             // so it slides with the rest of the menu.
@@ -255,7 +254,6 @@ namespace Blocks_On_A_Plane
             musicVolumeRectOrigin.Y += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
             musicVolumeButtonPos.Y  += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
             musicVolumeSliderOrigin.Y   += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
-            musicVolumeButtonPos.Y  += transitionOffset * ScreenManager.GraphicsDevice.Viewport.Height;
             
             handleMusicVolumeButton.PositionOfOrigin = musicVolumeButtonPos;
 

@@ -149,6 +149,11 @@ namespace Blocks_On_A_Plane
             {
                 totalTime = maxTimeSpan;
             }
+            // A penalty larger than the time so far stops the counter at zero.
+            else if (totalTime < TimeSpan.Zero)
+            {
+                totalTime = TimeSpan.Zero;
+            }
         }
 
         /// <summary>

@@ -116,12 +116,14 @@ namespace Blocks_On_A_Plane
     {
         private TimeSpan timeSpan;
         private string timeSpanString;
+        private Color startColor;
 
         public TimerCounterPopup(Vector2 point, TimeSpan timeSpan, Color textColor)
         {            
             position = point;
             this.timeSpan = timeSpan;
             this.textColor = textColor;
+            startColor = textColor;
 
             timeSpanString = timeSpan.Minutes.ToString("00") + ":" + timeSpan.Seconds.ToString("00");
 
@@ -153,9 +155,8 @@ namespace Blocks_On_A_Plane
 
             float lifeSpanStep = 1 - lifeSpan;
 
-            // The stored colour is multiplied each frame, so the fade compounds and runs faster
-            // than the linear fade in TimerPopup.
-            textColor = textColor * lifeSpanStep;
+            // The colour given at the start fades linearly, as in TimerPopup.
+            textColor = startColor * lifeSpanStep;
 
             textScale = 0.8f + (1.5f * lifeSpan);
         }

@@ -30,6 +30,7 @@ namespace Blocks_On_A_Plane
                 // the stack.
                 ScreenManager.AddScreen(new GameplayScreen(level, subLevel), ControllingPlayer);
                 ExitScreen();
+                return;
             }
 
             foreach (GestureSample gesture in input.Gestures)
@@ -43,6 +44,7 @@ namespace Blocks_On_A_Plane
                     {
                         ScreenManager.AddScreen(new GameplayScreen(level, subLevel), ControllingPlayer);
                         ExitScreen();
+                        return;
                     }
                 }
             }

@@ -44,6 +44,11 @@ namespace BlocksOnAPlane.Tests
 
             board.Run(1);
             Assert.Equal(BlockState.Empty, board[1, 0]);
+
+            // an error destroyed before it reverts goes back to empty too
+            board.Shoot(0);
+            board.Puzzle.puzzleBlocks[1, 0].DestroyCurrentBlockState();
+            Assert.Equal(BlockState.Empty, board[1, 0]);
         }
 
         [Fact]
@@ -99,10 +104,8 @@ namespace BlocksOnAPlane.Tests
             PuzzleBlock[,] blocks = board.Puzzle.puzzleBlocks;
 
             // column 2: perma, line, line, full; the lower line can be reached from no side
-            blocks[2, 2].FillCurrentBlock(board.Blocks);
-            blocks[2, 2].DestroyCurrentBlockState();
-            blocks[3, 2].FillCurrentBlock(board.Blocks);
-            blocks[3, 2].DestroyCurrentBlockState();
+            for (int row = 2; row < 4; row++)
+                blocks[row, 2] = new PuzzleBlock(blocks[row, 2].GetPosition(), BlockState.Line, board.Screen);
             Assert.False(board.Puzzle.IsPuzzleCompleted());
             Assert.False(board.Puzzle.PixelBlocked);
 

@@ -3,6 +3,7 @@ using System.Reflection;
 using Blocks_On_A_Plane;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
@@ -129,6 +130,13 @@ namespace BlocksOnAPlane.Tests
 
             Press(Keys.Right);
             Assert.Equal(ControllerType.TypeB, Data.ControllerType);
+            // the second controller's image is drawn where the first one was
+            Color[] image = new Color[1], scene = new Color[1];
+            game.ScreenManager.TextureManager.Controller.GetData(0, new Rectangle(0, 0, 1, 1), image, 0, 1);
+            RenderTarget2D target = (RenderTarget2D)typeof(ScreenManager)
+                .GetField("sceneRenderTarget", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.ScreenManager);
+            target.GetData(0, new Rectangle(640, 390, 1, 1), scene, 0, 1);
+            Assert.Equal(image[0], scene[0]);
             Press(Keys.PageDown);
             Assert.Equal(ControllerType.TypeA, Data.ControllerType);
         }

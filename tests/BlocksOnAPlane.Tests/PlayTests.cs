@@ -83,8 +83,8 @@ namespace BlocksOnAPlane.Tests
                 (Matrix)typeof(Target).GetField("worldLineTranslation", hidden).GetValue(target);
             Vector3 avatar = (Vector3)typeof(GameplayScreen).GetProperty("AvatarPosition", hidden).GetValue(play);
 
-            Assert.InRange(Vector3.Transform(new Vector3(0, -0.5f, 0), line).Y, avatar.Y, avatar.Y + 0.5f);
-            Assert.InRange(Vector3.Transform(new Vector3(0, 0.5f, 0), line).Y, target.Position.Y - 0.5f, target.Position.Y);
+            Assert.Equal(avatar.Y + 0.5f, Vector3.Transform(new Vector3(0, -0.5f, 0), line).Y, 3);
+            Assert.Equal(target.Position.Y - 0.2f, Vector3.Transform(new Vector3(0, 0.5f, 0), line).Y, 3);
         }
 
         [Fact]
@@ -129,6 +129,10 @@ namespace BlocksOnAPlane.Tests
             Assert.Equal(BlockState.Line, State(play, 1, 2));
             Assert.Equal(0, Part<HudManager>(play).GetMovesCount());
             Assert.Equal(PuzzleManagerState.Active, Part<PuzzleManager>(play).puzzleManagerState);
+
+            // a time penalty larger than the time so far leaves the clock at zero
+            Part<HudManager>(play).AddTimerPopup(Vector3.Zero, -10);
+            Assert.Equal(System.TimeSpan.Zero, Part<HudManager>(play).GetTotalTime());
         }
 
         [Fact]
