@@ -118,7 +118,7 @@ namespace Blocks_On_A_Plane
             worldTranslation = Matrix.CreateTranslation(targetPosition);
 
             linePosition = targetPosition;
-            linePosition.Y = (targetPosition.Y - 0.2f + pos.Y + 0.5f) / 2f;
+            linePosition.Y = pos.Y + 0.5f + pixelDistance / 2f;
 
             worldLineTranslation = Matrix.CreateTranslation(linePosition);
 
