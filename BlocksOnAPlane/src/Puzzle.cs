@@ -927,8 +927,7 @@ namespace Blocks_On_A_Plane
 
                 if (direction != Direction.North)
                 {
-                    bool north = IsNorthClear(row, col);
-                    if (north)
+                    if (IsNorthClear(row, col))
                     {
                         return true;
                     }
@@ -939,8 +938,7 @@ namespace Blocks_On_A_Plane
 
                 if (direction != Direction.South)
                 {
-                    bool south = IsSouthClear(row, col);
-                    if (south)
+                    if (IsSouthClear(row, col))
                     {
                         return true;
                     }
@@ -951,8 +949,7 @@ namespace Blocks_On_A_Plane
 
                 if (direction != Direction.East)
                 {
-                    bool east = IsEastClear(row, col);
-                    if (east)
+                    if (IsEastClear(row, col))
                     {
                         return true;
                     }
@@ -963,8 +960,7 @@ namespace Blocks_On_A_Plane
 
                 if (direction != Direction.West)
                 {
-                    bool west = IsWestClear(row, col);                    
-                    if (west)
+                    if (IsWestClear(row, col))
                     {
                         return true;
                     }
@@ -991,8 +987,7 @@ namespace Blocks_On_A_Plane
 
                 if (clearance != Direction.North && neighbour != Direction.North)
                 {
-                    bool north = IsNorthClear(row, col);
-                    if (north)
+                    if (IsNorthClear(row, col))
                     {
                         return true;
                     }
@@ -1000,8 +995,7 @@ namespace Blocks_On_A_Plane
 
                 if (clearance != Direction.South && neighbour != Direction.South)
                 {
-                    bool south = IsSouthClear(row, col);
-                    if (south)
+                    if (IsSouthClear(row, col))
                     {
                         return true;
                     }
@@ -1009,8 +1003,7 @@ namespace Blocks_On_A_Plane
 
                 if (clearance != Direction.East && neighbour != Direction.East) 
                 {
-                    bool east = IsEastClear(row, col);
-                    if(east)
+                    if (IsEastClear(row, col))
                     {
                         return true;
                     }
@@ -1018,8 +1011,7 @@ namespace Blocks_On_A_Plane
 
                 if (clearance != Direction.West && neighbour != Direction.West)
                 {
-                    bool west = IsWestClear(row, col);
-                    if (west)
+                    if (IsWestClear(row, col))
                     {
                         return true;
                     }
@@ -1280,9 +1272,7 @@ namespace Blocks_On_A_Plane
         /// </summary>
         private BlockState SimplifyBlockState(BlockState blockState)
         {
-            BlockState currentState = blockState;
-
-            switch (currentState)
+            switch (blockState)
             {
                 case BlockState.Empty:
                     break;

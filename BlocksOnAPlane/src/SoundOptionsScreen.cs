@@ -72,8 +72,8 @@ namespace Blocks_On_A_Plane
         {
             //The location is from 500 to 780. The length is 280
             SFXVolumeButtonX = (int)((dragRestrictionWidth * ScreenManager.SaveLoadManager.SaveGameData.SFXVolume) + dragRestrictionX);
-            Vector2 SFXVolumeButtonPosition = new Vector2((float)SFXVolumeButtonX, 
-                                                          (float)SFXVolumeButtonY);
+            Vector2 SFXVolumeButtonPosition = new Vector2(SFXVolumeButtonX, 
+                                                          SFXVolumeButtonY);
             handleSFXVolumeButton = new Button(ScreenManager.TextureManager.StandardBlock,
                                                   ScreenManager.Game);
             handleSFXVolumeButton.SetSpriteBatch(ScreenManager.SpriteBatch);
@@ -93,8 +93,8 @@ namespace Blocks_On_A_Plane
             musicVolumeButtonX     = (int)((dragRestrictionWidth * 
                                            ScreenManager.SaveLoadManager.SaveGameData.MusicVolume) + 
                                                                    dragRestrictionX);
-            Vector2 musicVolumeButtonPosition = new Vector2((float)musicVolumeButtonX, 
-                                                            (float)musicVolumeButtonY);
+            Vector2 musicVolumeButtonPosition = new Vector2(musicVolumeButtonX, 
+                                                            musicVolumeButtonY);
 
             handleMusicVolumeButton = new Button(ScreenManager.TextureManager.StandardBlock,
                                                   ScreenManager.Game);

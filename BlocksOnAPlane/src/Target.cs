@@ -160,7 +160,7 @@ namespace Blocks_On_A_Plane
                 // Integer division gives the column offset. With 7 columns the offset is 3, so X
                 // -2.4 floors to -3 and maps to column 0.
                 lastBrick =
-                        (Int32)Math.Floor((double)playerPosition.X) + ((puzzlePiece.TotalColumns - 1) / 2);
+                        (Int32)Math.Floor(playerPosition.X) + ((puzzlePiece.TotalColumns - 1) / 2);
             }
 
             // -1 means the player is outside the horizontal bounds, so no column is scanned.

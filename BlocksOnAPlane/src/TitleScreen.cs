@@ -183,15 +183,15 @@ namespace Blocks_On_A_Plane
                 clouds[i].Draw(ref basicEffect, ScreenManager.CameraManager.GetActiveCamera(), (float)piece1Bounce * 30.0f);
             }
 
-            Vector2 titlePosition = new Vector2((float)ScreenManager.HalfScreenWidth, (float)ScreenManager.HalfScreenHeight * 0.3f);
+            Vector2 titlePosition = new Vector2(ScreenManager.HalfScreenWidth, ScreenManager.HalfScreenHeight * 0.3f);
 
             Color color = Color.White * TransitionAlpha;
             // The title slides up and "Press Start" slides down by half the screen height at full
             // transition.
-            titlePosition.Y -= (float)piece1Bounce * (float)ScreenManager.HalfScreenHeight * 0.3f;
+            titlePosition.Y -= (float)piece1Bounce * ScreenManager.HalfScreenHeight * 0.3f;
 
-            Vector2 pressStartPosition = new Vector2((float)ScreenManager.HalfScreenWidth, (float)ScreenManager.HalfScreenHeight);
-            pressStartPosition.Y += (float)piece1Bounce * (float)ScreenManager.HalfScreenHeight;
+            Vector2 pressStartPosition = new Vector2(ScreenManager.HalfScreenWidth, ScreenManager.HalfScreenHeight);
+            pressStartPosition.Y += (float)piece1Bounce * ScreenManager.HalfScreenHeight;
 
             Vector2 startOrigin = new Vector2(font.MeasureString(startGame).X / 2, font.MeasureString(startGame).Y / 2);
 
