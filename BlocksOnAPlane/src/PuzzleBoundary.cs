@@ -217,7 +217,7 @@ namespace Blocks_On_A_Plane
                 // wingSpan runs from 0 to π at 18 rad/s, about 0.17 s. sin(wingSpan) rises to 1
                 // and falls back to 0, so the wings move out by up to 2 units and the title lifts
                 // by up to 1 unit, then both return to rest.
-                if (wingSpan >= MathHelper.TwoPi / 2)
+                if (wingSpan >= MathHelper.Pi)
                 {
                     // Resetting to 0 before xOffset is recomputed below puts the last spread frame
                     // exactly at the resting offset, since sin(0) is 0.
@@ -244,17 +244,17 @@ namespace Blocks_On_A_Plane
                 totalTime -= MathHelper.TwoPi;
             }
 
-            float angle = ((float)Math.Sin((float)totalTime) * 45.0f);
+            float angle = ((float)Math.Sin(totalTime) * 45.0f);
 
             // angle stays within ±45 degrees, so |cos| stays in [0.71, 1]. Each wing's outer edge
             // lies 0.71 to 1 unit beyond its inner edge, and flapUpDown ranges from about -0.21 to
             // 1.21 in Z.
-            float result = (float)Math.Cos(MathHelper.ToRadians(angle));
-            float leftX = -0.5f - xOffset - Math.Abs(result);
-            float rightX = 0.5f + xOffset + Math.Abs(result);
+            float cosAngle = (float)Math.Cos(MathHelper.ToRadians(angle));
+            float leftX = -0.5f - xOffset - Math.Abs(cosAngle);
+            float rightX = 0.5f + xOffset + Math.Abs(cosAngle);
 
-            float result2 = (float)Math.Sin(MathHelper.ToRadians(angle));
-            float flapUpDown = 0.5f + result2;
+            float sinAngle = (float)Math.Sin(MathHelper.ToRadians(angle));
+            float flapUpDown = 0.5f + sinAngle;
 
             // Only the outer vertices (0, 2, 5, 7) flap. The inner ones (1, 3, 4, 6) follow
             // xOffset alone and stay at Z = 0. Y is never changed here, so the yOffset set at

@@ -554,8 +554,8 @@ namespace Blocks_On_A_Plane
         void UpdateTitle()
         {
             // The page index is the level offset within the tier, because each page is one level.
-            int gLevel = (int)Math.Floor((double)(selectedEntry / 6f));
-            menuTitle = LevelSettings.LevelNames[startingLevel + gLevel];
+            int levelOffset = (int)Math.Floor(selectedEntry / 6f);
+            menuTitle = LevelSettings.LevelNames[startingLevel + levelOffset];
         }
         #endregion
     }

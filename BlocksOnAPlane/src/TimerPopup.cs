@@ -77,9 +77,9 @@ namespace Blocks_On_A_Plane
 
             SpriteFont font = screenManager.MenuFont;
 
-            string move = "+" + time.ToString() + "sec";
+            string timeText = "+" + time.ToString() + "sec";
 
-            spriteBatch.DrawString(font, move, position, textColor, 0, Vector2.Zero, textScale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, timeText, position, textColor, 0, Vector2.Zero, textScale, SpriteEffects.None, 0f);
         }
 
         public Vector2 Convert3DPointTo2D(Vector3 point, Camera camera)

@@ -268,12 +268,12 @@ namespace zalveVo
 
                 shakeOffset = new Vector3(NextFloat(), NextFloat(), NextFloat()) * magnitude;
 
-                Vector3 targetDirection = cameraPosition + cameraDirection;
+                Vector3 target = cameraPosition + cameraDirection;
 
                 // Both the eye and the target are moved by the same offset, so the camera shifts
                 // sideways without turning. The base view is left as it was, so the shake stops
                 // once shaking ends.
-                view = Matrix.CreateLookAt(cameraPosition + shakeOffset, targetDirection + shakeOffset, cameraUp);
+                view = Matrix.CreateLookAt(cameraPosition + shakeOffset, target + shakeOffset, cameraUp);
             }
         }
 
