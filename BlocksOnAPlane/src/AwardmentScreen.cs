@@ -42,7 +42,7 @@ namespace Blocks_On_A_Plane
             
             // Awardments is indexed 0 to 11, and each index must keep matching its title here; the
             // save data needs at least twelve flags or this throws.
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[0])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.SmoothMoves])
             {
                 move1 = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Smooth Moves 5G", "Earn your first Gold Move Medal.");
@@ -55,7 +55,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry time1; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[1])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.FingerFrenzy])
             {
                 time1 = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Finger Frenzy 5G", "Earn your first Gold Time Medal");
@@ -68,7 +68,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry tut; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[2])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.TrainingWheelsOff])
             {
                 tut = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Training Wheels Off 15G", "Complete the tutorial.");
@@ -81,7 +81,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry cookie; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[3])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelBlocked])
             {
                 cookie = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Pixel Blocked! 5G", "Get Pixel Blocked!");
@@ -94,7 +94,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry apprentice; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[4])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelApprentice])
             {
                 apprentice = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Pixel Apprentice 20G", "Solve all Apprentice puzzles.");
@@ -107,7 +107,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry artisan; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[5])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.BlockArtisan])
             {
                 artisan = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Block Artisan 20G", "Solve all Artisan puzzles.");
@@ -120,7 +120,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry master;
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[6])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.JustBlocksOnAPlane])
             {
                 master = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Just Blocks On A Plane 20G", "Solve all Master puzzles.");
@@ -133,7 +133,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry bonus; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[7])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelBlockedImmune])
             {
                 bonus = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Pixel Blocked Immune 10G", "Solve all Bonus puzzles.");
@@ -146,7 +146,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry half1;
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[8])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.FindingGodsAlgorithm])
             {
                 half1 = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Finding God's Algorithm 25G", "Earn 50% of all Gold Move Medals.");
@@ -159,7 +159,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry half2; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[9])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.ChasingTime])
             {
                 half2 = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Chasing Time 25G", "Earn 50% of all Gold Time Medals.");
@@ -172,7 +172,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry gold1;
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[10])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.OverachievingGenius])
             {
                 gold1 = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Overachieving Genius 25G", "Earn Gold Move Medals for every puzzle in the game.");
@@ -185,7 +185,7 @@ namespace Blocks_On_A_Plane
 
             AwardmentEntry gold2; 
             
-            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[11])
+            if (ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.SleightOfHand])
             {
                 gold2 = new AwardmentEntry(this, ScreenManager.TextureManager.PlayerTexture,
                     "Sleight of Hand 25G", "Earn Gold Time Medals for every puzzle in the game.");

@@ -57,7 +57,7 @@ namespace Blocks_On_A_Plane
         {
             // When unlockable slot 6 is checked, both values are quadrupled: a shake of 0.5 for 1
             // second becomes 2 for 4 seconds.
-            if (screenManager.SaveLoadManager.SaveGameData.Unlockables[6] == CheckBox.Checked)
+            if (screenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.ExcessiveScreenShake] == CheckBox.Checked)
             {
                 magnitude *= 4;
                 duration *= 4;

@@ -602,17 +602,17 @@ namespace Blocks_On_A_Plane
 
         private void CheckAwardments()
         {
-            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[0] && movesMedal == Medal.Gold)
+            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.SmoothMoves] && movesMedal == Medal.Gold)
             {
-                ScreenManager.SaveLoadManager.SaveGameData.Awardments[0] = true;
+                ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.SmoothMoves] = true;
                 textPopups.Add(new AwardmentPopup(this, "Smooth Moves 5G", ScreenManager.TextureManager.PlayerTexture));
             }
-            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[1] && timeMedal == Medal.Gold)
+            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.FingerFrenzy] && timeMedal == Medal.Gold)
             {
-                ScreenManager.SaveLoadManager.SaveGameData.Awardments[1] = true;
+                ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.FingerFrenzy] = true;
                 textPopups.Add(new AwardmentPopup(this, "Finger Frenzy 5G", ScreenManager.TextureManager.PlayerTexture));
             }
-            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[2])
+            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.TrainingWheelsOff])
             {
                 bool finishedLevel = true;
                 // The first six LevelData entries must all have a star value of 1 for this
@@ -624,14 +624,14 @@ namespace Blocks_On_A_Plane
                 }
                 if (finishedLevel)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[2] = finishedLevel;
+                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.TrainingWheelsOff] = finishedLevel;
                     textPopups.Add(new AwardmentPopup(this, "Training Wheels Off 15G", ScreenManager.TextureManager.PlayerTexture));
                 }
             }
             // Each level has six sub-levels, so levels 0 to 9 map to LevelData entries 0 to 59.
             // Each later group of ten levels is offset by a further 60. This group check runs only
             // when the cleared puzzle belongs to that group.
-            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[4] && level < 10) // first group of 10 puzzles
+            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelApprentice] && level < 10) // first group of 10 puzzles
             {
                 bool finished = true;
                 for (int j = 0; j < 60; j++)
@@ -644,11 +644,11 @@ namespace Blocks_On_A_Plane
                 }
                 if (finished)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[4] = finished;
+                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelApprentice] = finished;
                     textPopups.Add(new AwardmentPopup(this, "Pixel Apprentice 20G", ScreenManager.TextureManager.PlayerTexture));
                 }
             }
-            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[5] && level >= 10 && level < 20)
+            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.BlockArtisan] && level >= 10 && level < 20)
             {
                 bool finished = true;
                 for (int j = 0; j < 60; j++)
@@ -661,11 +661,11 @@ namespace Blocks_On_A_Plane
                 }
                 if (finished)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[5] = finished;
+                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.BlockArtisan] = finished;
                     textPopups.Add(new AwardmentPopup(this, "Block Artisan 20G", ScreenManager.TextureManager.PlayerTexture));
                 }
             }
-            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[6] && level >= 20 && level < 30)
+            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.JustBlocksOnAPlane] && level >= 20 && level < 30)
             {
                 bool finished = true;
                 for (int j = 0; j < 60; j++)
@@ -678,13 +678,13 @@ namespace Blocks_On_A_Plane
                 }
                 if (finished)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[6] = finished;
+                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.JustBlocksOnAPlane] = finished;
                     textPopups.Add(new AwardmentPopup(this, "Just Blocks On A Plane 20G", ScreenManager.TextureManager.PlayerTexture));
                 }
             }
             // Level 30 is a final group of just six puzzles, stored in LevelData entries 180 to
             // 185.
-            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[7] && level == 30)
+            if (!ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelBlockedImmune] && level == 30)
             {
                 bool finished = true;
                 for (int j = 0; j < 6; j++)
@@ -697,7 +697,7 @@ namespace Blocks_On_A_Plane
                 }
                 if (finished)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[7] = finished;
+                    ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelBlockedImmune] = finished;
                     textPopups.Add(new AwardmentPopup(this, "Pixel Blocked Immune 10G", ScreenManager.TextureManager.PlayerTexture));
                 }
             }
@@ -715,27 +715,27 @@ namespace Blocks_On_A_Plane
                     timeCount++;
             }
                         
-            if (movesCount >= 93 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[8])
+            if (movesCount >= 93 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.FindingGodsAlgorithm])
             {
-                ScreenManager.SaveLoadManager.SaveGameData.Awardments[8] = true;
+                ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.FindingGodsAlgorithm] = true;
                 textPopups.Add(new AwardmentPopup(this, "Finding God's Algorithm 25G", ScreenManager.TextureManager.PlayerTexture));
             }
 
-            if (timeCount >= 93 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[9])
+            if (timeCount >= 93 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.ChasingTime])
             {
-                ScreenManager.SaveLoadManager.SaveGameData.Awardments[9] = true;
+                ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.ChasingTime] = true;
                 textPopups.Add(new AwardmentPopup(this, "Chasing Time 25G", ScreenManager.TextureManager.PlayerTexture));
             }
 
-            if (movesCount >= 186 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[10])
+            if (movesCount >= 186 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.OverachievingGenius])
             {
-                ScreenManager.SaveLoadManager.SaveGameData.Awardments[10] = true;
+                ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.OverachievingGenius] = true;
                 textPopups.Add(new AwardmentPopup(this, "Overachieving Genius 25G", ScreenManager.TextureManager.PlayerTexture));
             }
 
-            if (timeCount >= 186 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[11])
+            if (timeCount >= 186 && !ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.SleightOfHand])
             {
-                ScreenManager.SaveLoadManager.SaveGameData.Awardments[11] = true;
+                ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.SleightOfHand] = true;
                 textPopups.Add(new AwardmentPopup(this, "Sleight of Hand 25G", ScreenManager.TextureManager.PlayerTexture));
             }
         }
@@ -771,17 +771,17 @@ namespace Blocks_On_A_Plane
                     // An unlockable is granted only while its entry reads Locked, and granting it
                     // changes the entry to Empty. The popup therefore appears only once for each
                     // unlockable.
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Sunrise Sunset", "New Sunrise Sunset Background", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }
                 else if (countMedalsEarned >= 10 * 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Night Time", "New Night Sky Background", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }
@@ -804,17 +804,17 @@ namespace Blocks_On_A_Plane
                 
                 if (countMedalsEarned >= 20 * 6) // each earned a bronze
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Mad Ninja", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }
                 else if (countMedalsEarned >= 10 * 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Wise Owl", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }
@@ -838,17 +838,17 @@ namespace Blocks_On_A_Plane
                 
                 if (countMedalsEarned >= 20 * 6) // each earned a bronze
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Delightful Dragon", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }
                 else if (countMedalsEarned >= 10 * 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Podington Bear", "New Player Skin", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }
@@ -873,17 +873,17 @@ namespace Blocks_On_A_Plane
                 // and 6 means the equivalent of one per puzzle.
                 if (countMedalsEarned >= 6 * 2) // each earned a bronze
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.UnusualFlyingObjects] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.UnusualFlyingObjects] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Unusual Flying Objects", "Only Unusual Flying Objects in the Sky", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }
                 else if (countMedalsEarned >= 6)
                 {
-                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] == CheckBox.Locked)
+                    if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.ExcessiveScreenShake] == CheckBox.Locked)
                     {
-                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] = CheckBox.Empty;
+                        ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.ExcessiveScreenShake] = CheckBox.Empty;
                         textPopups.Add(new UnblockablePopup(this, "Unlocked Excessive Screen Shakes", "New Screen Shaking Awesomeness", ScreenManager.TextureManager.CheckBoxChecked));
                     }
                 }

@@ -301,9 +301,9 @@ namespace Blocks_On_A_Plane
 
                     // The achievement is granted and announced only the first time the player is
                     // pixel blocked.
-                    if (!GameScreen.ScreenManager.SaveLoadManager.SaveGameData.Awardments[3])
+                    if (!GameScreen.ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelBlocked])
                     {
-                        GameScreen.ScreenManager.SaveLoadManager.SaveGameData.Awardments[3] = true;
+                        GameScreen.ScreenManager.SaveLoadManager.SaveGameData.Awardments[(int)Awardment.PixelBlocked] = true;
 
                         hudManager.AddAwardmentPopup(GameScreen, "Pixel Blocked! 5G", GameScreen.ScreenManager.TextureManager.PlayerTexture);
                     }

@@ -459,28 +459,28 @@ namespace Blocks_On_A_Plane
             // checked, the first in this order wins. If none is checked, the default heart skin
             // and standard parts are restored. Each branch must set all four fields, or a previous
             // skin's parts would remain.
-            if (screenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Checked)
+            if (screenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] == CheckBox.Checked)
             {
                 playerTexture = wiseOwl;
                 playerWingTexture = wiseOwlWing;
                 shotBlock = wiseOwlBlock;
                 targetLine = wiseOwlTargetLine;
             }
-            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Checked)
+            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] == CheckBox.Checked)
             {
                 playerTexture = madNinja;
                 playerWingTexture = madNinjaWing;
                 shotBlock = madNinjaBlock;
                 targetLine = madNinjaTargetLine;
             }
-            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Checked)
+            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] == CheckBox.Checked)
             {
                 playerTexture = podingtonBear;
                 playerWingTexture = podingtonBearWing;
                 shotBlock = podingtonBearBlock;
                 targetLine = podingtonBearTargetLine;
             }
-            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Checked)
+            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Checked)
             {
                 playerTexture = delightfulDragon;
                 playerWingTexture = delightfulDragonWing;
@@ -501,9 +501,9 @@ namespace Blocks_On_A_Plane
         {
             // Unlockables 0 and 1 select the sky. Night takes priority over sunrise/sunset, and
             // anything else falls back to the blue gradient.
-            if (screenManager.SaveLoadManager.SaveGameData.Unlockables[0] == CheckBox.Checked)
+            if (screenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] == CheckBox.Checked)
                 skyBackground = nightTime;
-            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[1] == CheckBox.Checked)
+            else if (screenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] == CheckBox.Checked)
                 skyBackground = sunriseSunset;
             else
                 skyBackground = blueSkyBackground;

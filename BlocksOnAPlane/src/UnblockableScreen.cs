@@ -275,20 +275,20 @@ namespace Blocks_On_A_Plane
             // Unlockables slots hold three states: Empty, Checked, and anything else, which means
             // still locked and only plays the error sound. Slots 0 and 1 are the two sky styles
             // and exclude each other, so checking one clears the other.
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] = CheckBox.Checked;
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] = CheckBox.Empty;
                 }
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] = CheckBox.Empty;
             }
             else
             {
@@ -305,20 +305,20 @@ namespace Blocks_On_A_Plane
         /// </summary>
         protected void SunriseSunsetMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] = CheckBox.Checked;
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[0] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.NightTime] = CheckBox.Empty;
                 }
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[1] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.SunriseSunset] = CheckBox.Empty;
             }
             else
             {
@@ -334,30 +334,30 @@ namespace Blocks_On_A_Plane
         {
             // Slots 2 to 5 are the four player looks, and only one can be on at a time. Checking
             // any of them clears the other three. Unchecking leaves no look selected.
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] = CheckBox.Checked;
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] = CheckBox.Empty;
                 }
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] = CheckBox.Empty;
             }
             else
             {
@@ -373,30 +373,30 @@ namespace Blocks_On_A_Plane
         /// </summary>
         protected void MadNinjaMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] = CheckBox.Checked;
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] = CheckBox.Empty;
                 }
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] = CheckBox.Empty;
             }
             else
             {
@@ -410,30 +410,30 @@ namespace Blocks_On_A_Plane
         /// </summary>
         protected void PodingtonBearMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] = CheckBox.Checked;
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] = CheckBox.Empty;
                 }
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] = CheckBox.Empty;
             }
             else
             {
@@ -447,30 +447,30 @@ namespace Blocks_On_A_Plane
         /// </summary>
         protected void MinecraftSteveMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] = CheckBox.Checked;
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[2] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.WiseOwl] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[3] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.MadNinja] = CheckBox.Empty;
                 }
 
-                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] == CheckBox.Checked)
+                if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] == CheckBox.Checked)
                 {
-                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[4] = CheckBox.Empty;
+                    ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.PodingtonBear] = CheckBox.Empty;
                 }
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[5] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] = CheckBox.Empty;
             }
             else
             {
@@ -486,15 +486,15 @@ namespace Blocks_On_A_Plane
         {
             // Slots 6 and 7 toggle alone and exclude nothing. No texture is refreshed for them, so
             // their effect has to be read from the save data wherever it is used.
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.ExcessiveScreenShake] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.ExcessiveScreenShake] = CheckBox.Checked;
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.ExcessiveScreenShake] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[6] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.ExcessiveScreenShake] = CheckBox.Empty;
             }
             else
             {
@@ -507,15 +507,15 @@ namespace Blocks_On_A_Plane
         /// </summary>
         protected void UnusualFlyingObjectsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] == CheckBox.Empty)
+            if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.UnusualFlyingObjects] == CheckBox.Empty)
             {
                 ScreenManager.SoundManager.PlayMenuUp();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] = CheckBox.Checked;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.UnusualFlyingObjects] = CheckBox.Checked;
             }
-            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] == CheckBox.Checked)
+            else if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.UnusualFlyingObjects] == CheckBox.Checked)
             {
                 ScreenManager.SoundManager.PlayMenuDown();
-                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[7] = CheckBox.Empty;
+                ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.UnusualFlyingObjects] = CheckBox.Empty;
             }
             else
             {
