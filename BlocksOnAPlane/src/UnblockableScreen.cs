@@ -72,10 +72,9 @@ namespace Blocks_On_A_Plane
             unblockableWiseOwl.Selected += WiseOwlMenuEntrySelected;
             unblockableMadNinja.Selected += MadNinjaMenuEntrySelected;
             unblockablePodingtonBear.Selected += PodingtonBearMenuEntrySelected;
-            // The Delightful Dragon entry is wired to MinecraftSteveMenuEntrySelected, which
-            // toggles slot 5. Entry order, Unblockable value and slot index must stay in step
-            // across all eight entries.
-            unblockableDelightfulDragon.Selected += MinecraftSteveMenuEntrySelected;
+            // Entry order, Unblockable value and slot index must stay in step across all eight
+            // entries.
+            unblockableDelightfulDragon.Selected += DelightfulDragonMenuEntrySelected;
             unblockableExcessiveScreenShake.Selected += ExcessiveScreenShakeMenuEntrySelected;
             unblockableUnusualFlyingObjects.Selected += UnusualFlyingObjectsMenuEntrySelected;
 
@@ -445,7 +444,7 @@ namespace Blocks_On_A_Plane
         /// <summary>
         /// Event handler for when the Delightful Dragon entry is selected.
         /// </summary>
-        protected void MinecraftSteveMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        protected void DelightfulDragonMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             if (ScreenManager.SaveLoadManager.SaveGameData.Unlockables[(int)Unblockable.DelightfulDragon] == CheckBox.Empty)
             {
